@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Contract for panels: Init for setup, Show and Hide for visibility, UpdateView to refresh.
+/// </summary>
+public abstract class AbstractUIView : MonoBehaviour
+{
+	public abstract void Init(object[] p = null);
+	public abstract void Show();
+	public abstract void Hide();
+	public abstract void UpdateView();
+}
