@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public abstract class AbstractUIView : MonoBehaviour
 {
-	public abstract void Init(object[] p = null);
+	public abstract void Init(params object[] p);
 	public abstract void Show();
 	public abstract void Hide();
 	public abstract void UpdateView();

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using System;
 using UnityEngine.Advertisements;
@@ -47,6 +48,8 @@ public class AppController : MonoBehaviour
     private AppReviewView _appReviewView;
     private bool _allInitializationsCompleted;
     private bool _isAborted;
+    private CollectionData _purchaseCollection;
+    private Action _onPurchaseSuccess;
     [SerializeField]
     private AdService _adService;
 
@@ -123,6 +126,8 @@ public class AppController : MonoBehaviour
     {
         // Mirrors every subscription made in Awake.
         GoogleCloudMessagingManager.registrationSucceededEvent -= RemoteRegistrationSucceededEvent;
+        GoogleIABManager.purchaseSucceededEvent -= GoogleIABManager_PurchaseSucceeded;
+        GoogleIABManager.queryInventorySucceededEvent -= GoogleIABManager_QueryInventorySucceeded;
         _dataLoader.UpdatingFinished -= DataLoader_UpdatingFinished;
         _dataLoader.DataDownloading -= DataLoader_DataDownloading;
         _dataLoader.DownloadingAborted -= DataLoader_DownloadingAborted;
@@ -202,7 +207,7 @@ public class AppController : MonoBehaviour
 
     public void Present()
     {
-        
+        _presentWindowView.Show();
     }
 
     public void PlayMode()
@@ -288,24 +293,53 @@ public class AppController : MonoBehaviour
 
     public void PurchaseCollection(CollectionData data, Action onSuccess)
     {
-
+        // The store answers through GoogleIABManager; onSuccess runs only for this product.
+        _purchaseCollection = data;
+        _onPurchaseSuccess = onSuccess;
+        GoogleIAB.purchaseProduct(data.product);
     }
 
     public void RestorePurchases()
     {
-        
+        GoogleIAB.queryInventory(_appModel.Collections.Values.Where(x => x.isBoughtRequired).Select(x => x.product).ToArray());
     }
 
     public void MirrorVideoBackground()
     {
-		Debug.LogError ("Unimplemented logic");
+		// Switches the reflection the way VuforiaController.SwitchCamera sets it.
+		VuforiaRenderer.VideoBGCfgData config = VuforiaRenderer.Instance.GetVideoBackgroundConfig();
+		config.reflection = config.reflection == VuforiaRenderer.VideoBackgroundReflection.ON ? VuforiaRenderer.VideoBackgroundReflection.OFF : VuforiaRenderer.VideoBackgroundReflection.ON;
+		VuforiaRenderer.Instance.SetVideoBackgroundConfig(config);
     }
 
     #endregion // OTHER_PUBLIC_METHODS
 
     private void InAppPurchaseInitialization()
     {
+        GoogleIABManager.purchaseSucceededEvent += GoogleIABManager_PurchaseSucceeded;
+        GoogleIABManager.queryInventorySucceededEvent += GoogleIABManager_QueryInventorySucceeded;
+        GoogleIAB.init(Config.ANDROID_PUBLIC_KEY);
+    }
 
+    void GoogleIABManager_PurchaseSucceeded(GooglePurchase purchase)
+    {
+        // Recorded as CollectionView and CollectionData read it: "true" under the product id.
+        PlayerPrefs.SetString(purchase.productId, "true");
+        if (_purchaseCollection != null && _purchaseCollection.product == purchase.productId && _onPurchaseSuccess != null)
+        {
+            _onPurchaseSuccess();
+        }
+        _purchaseCollection = null;
+        _onPurchaseSuccess = null;
+    }
+
+    void GoogleIABManager_QueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+    {
+        foreach (GooglePurchase purchase in purchases)
+        {
+            PlayerPrefs.SetString(purchase.productId, "true");
+        }
+        _collectionListView.RefreshCollectionsView();
     }
 
 	void DataLoader_UpdatingFinished ()

@@ -95,7 +95,7 @@ public class CollectionListView : AbstractUIView
 	{
 		foreach (CollectionData collection in collections)
 		{
-			string str = string.Concat(new string[] { Application.persistentDataPath, "/collections/", collection.id, "/", "large_icon.jpg" });
+			string str = string.Concat(new string[] { Application.persistentDataPath, "/collections/", collection.id.ToString(), "/", "large_icon.jpg" });
 			if (!File.Exists(str))
 			{
 				continue;

@@ -72,7 +72,8 @@ public class GiftView : AbstractUIView
 		HTTPRequest hTTPRequest = new HTTPRequest(new Uri("https://admin.example/api/v1/send_email/create"), HTTPMethods.Post, (HTTPRequest request, HTTPResponse response) => {
 			if (request.State != HTTPRequestStates.Finished || !response.IsSuccess)
 			{
-				DialogFactory.CreateNotificationNoInternetConnection(base.transform.parent).Show();
+				// The factory returns null while the dialog already exists.
+				DialogFactory.CreateNotificationNoInternetConnection(base.transform.parent)?.Show();
 			}
 			else
 			{

@@ -72,12 +72,20 @@ public class NetworkService : INetworkService
 
             if (req.State == HTTPRequestStates.Finished && response.IsSuccess)
             {
-                if (!Directory.Exists(path))
-                    Directory.CreateDirectory(path);
+                try
+                {
+                    if (!Directory.Exists(path))
+                        Directory.CreateDirectory(path);
 
-                File.WriteAllBytes(path + objectName, response.Data);
+                    File.WriteAllBytes(path + objectName, response.Data);
 
-                isSuccess = true;
+                    isSuccess = true;
+                }
+                catch (IOException e) when (e.HResult == 28 || (e.HResult & 0xFFFF) == 0x70) // ENOSPC, ERROR_DISK_FULL
+                {
+                    if (NotEnoughDiskSpace != null)
+                        NotEnoughDiskSpace();
+                }
             }
             else if (req.State == HTTPRequestStates.Error || req.State == HTTPRequestStates.TimedOut)
             {

@@ -46,6 +46,7 @@ public class OtherAppsView : AbstractUIView
     }
 
     void OpenLink(string link){
+        Application.OpenURL(link);
     }
 
     /// <summary>

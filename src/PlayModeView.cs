@@ -150,8 +150,8 @@ public class PlayModeView : AbstractUIView
         // apply changes
         CameraDevice.Instance.SetFlashTorchMode(_isFlashEnable);
 
-        // Only ON and OFF are used here; the toggle's third state is never set.
-        _flashStateToggle.SetState(_isFlashEnable ? ThreeStateToggle.State.ON : ThreeStateToggle.State.OFF);
+        // Only Enable and Disable are used here; the toggle's third state is never set.
+        _flashStateToggle.SetState(_isFlashEnable ? ThreeStateToggle.State.Enable : ThreeStateToggle.State.Disable);
     }
 
     public void SwitchCamera()

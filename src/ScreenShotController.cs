@@ -92,6 +92,11 @@ public class ScreenShotController : MonoBehaviour
         yield return null;
     }
 
+    private void Start()
+    {
+        AppController.Instance.VuforiaController.VuforiaInitilized += VuforiaController_Initialized;
+    }
+
     private void VuforiaController_Initialized()
     {
         Debug.Log(_arCamera.fieldOfView);

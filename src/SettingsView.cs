@@ -129,6 +129,7 @@ public class SettingsView : AbstractUIView
 
             foreach (var effect in effects)
             {
+                effect.isDownloaded = false;
                 // Each effect's content sits at COLLECTIONS_PATH/collectionId/effectId and is
                 // deleted recursively.
                 if (System.IO.Directory.Exists(Config.COLLECTIONS_PATH + "/" + collection.id + "/" + effect.id))
@@ -196,7 +197,7 @@ public class SettingsView : AbstractUIView
             {
                 if (System.IO.Directory.Exists(Config.COLLECTIONS_PATH + "/" + collection.id + "/" + effect.id))
                 {
-                    Mb += new System.IO.DirectoryInfo(Config.COLLECTIONS_PATH + "/" + collection.id + "/" + effect.id).DirectorySize();
+                    Mb += (decimal)new System.IO.DirectoryInfo(Config.COLLECTIONS_PATH + "/" + collection.id + "/" + effect.id).DirectorySize();
                     Debug.Log(effect.name_en + " " + Mb + "kb");
                 }
             }

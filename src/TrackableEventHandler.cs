@@ -157,7 +157,8 @@ public class TrackableEventHandler : MonoBehaviour, ITrackableEventHandler
             yield return www;
             if (www != null && string.IsNullOrEmpty(www.error))
             {
-                GameObject go = Instantiate(www.assetBundle.mainAsset, Vector3.zero, Quaternion.identity) as GameObject;
+                // Created under this target, so the effect's OnEnable (MagnetAndZoomActivator) finds this handler.
+                GameObject go = Instantiate(www.assetBundle.mainAsset, Vector3.zero, Quaternion.identity, transform) as GameObject;
                 go.transform.SetParent(transform);
                 _objectEffect = go;
                 OnTrackingFound();

@@ -1,0 +1,14 @@
+// Replacement for BestHTTP's HTTPMethods: the HTTP verbs a request can use.
+namespace BestHTTP
+{
+    public enum HTTPMethods
+    {
+        Get,
+        Head,
+        Post,
+        Put,
+        Delete,
+        Patch,
+        Options
+    }
+}

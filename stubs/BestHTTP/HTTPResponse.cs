@@ -1,0 +1,41 @@
+// Replacement for BestHTTP's HTTPResponse: status and the whole body of a finished request.
+using System.Text;
+
+namespace BestHTTP
+{
+    public class HTTPResponse : INetworkResponse
+    {
+        private string _dataAsText;
+
+        public HTTPResponse(int statusCode, string message, byte[] data)
+        {
+            StatusCode = statusCode;
+            Message = message;
+            Data = data;
+        }
+
+        public int StatusCode { get; private set; }
+
+        /// <summary>
+        /// The reason phrase of the status line.
+        /// </summary>
+        public string Message { get; private set; }
+
+        public byte[] Data { get; private set; }
+
+        public bool IsSuccess
+        {
+            get { return StatusCode >= 200 && StatusCode < 300; }
+        }
+
+        public string DataAsText
+        {
+            get
+            {
+                if (_dataAsText == null && Data != null)
+                    _dataAsText = Encoding.UTF8.GetString(Data);
+                return _dataAsText;
+            }
+        }
+    }
+}

@@ -1,0 +1,83 @@
+// Stand-in for Unity's audio: clips carry a name and length only; a source plays nothing, it keeps isPlaying true from Play until Stop (whatever the clip's length) and remembers the last clip played.
+using System;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        private int m_Samples, m_Frequency;
+
+        private AudioClip()
+        {
+        }
+
+        public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, m_Samples = lengthSamples, m_Frequency = frequency };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        [SerializeField] private AudioClip m_Clip;
+        [SerializeField] private float m_Volume = 1f;
+        [SerializeField] private float m_Pitch = 1f;
+        [SerializeField] private bool m_Loop;
+
+        public AudioClip clip
+        {
+            get => m_Clip;
+            set => m_Clip = value;
+        }
+
+        public float volume
+        {
+            get => m_Volume;
+            set => m_Volume = Mathf.Clamp01(value);
+        }
+
+        public float pitch
+        {
+            get => m_Pitch;
+            set => m_Pitch = value;
+        }
+
+        public bool loop
+        {
+            get => m_Loop;
+            set => m_Loop = value;
+        }
+
+        [field: NonSerialized]
+        public bool isPlaying { get; private set; }
+
+        // Stand-in state: the clip of the last Play or PlayOneShot.
+        [field: NonSerialized]
+        public AudioClip LastPlayed { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = m_Clip != null;
+            if (m_Clip != null)
+            {
+                LastPlayed = m_Clip;
+            }
+        }
+
+        public void Stop() => isPlaying = false;
+
+        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip == null)
+            {
+                Debug.LogError("PlayOneShot was called with a null AudioClip.");
+                return;
+            }
+            LastPlayed = clip;
+        }
+    }
+}
