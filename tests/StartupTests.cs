@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class StartupTests : AppTest
 {
@@ -12,7 +13,7 @@ public class StartupTests : AppTest
     {
         Start(list: false);
         Until(() => Find("LoadingText") != null && Find("LoadingText").activeInHierarchy && TextOf("LoadingText") != "%0");
-        Until(() => Find("LoaderView") == null && Find("CollectionView(Clone)Animals") != null);
+        Until(() => Find("LoaderView") == null && Object.FindObjectOfType<CollectionView>() != null);
 
         Assert.True(File.Exists(Path.Combine(Data, "config.json")));
         Assert.True(Active("Animals/PlayInactive"));
