@@ -23,8 +23,6 @@ namespace UnityEngine
     {
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
-        [SerializeField] private float m_Pitch = 1f;
-        [SerializeField] private bool m_Loop;
 
         public AudioClip clip
         {
@@ -38,17 +36,9 @@ namespace UnityEngine
             set => m_Volume = Mathf.Clamp01(value);
         }
 
-        public float pitch
-        {
-            get => m_Pitch;
-            set => m_Pitch = value;
-        }
+        public float pitch { get; set; } = 1f;
 
-        public bool loop
-        {
-            get => m_Loop;
-            set => m_Loop = value;
-        }
+        public bool loop { get; set; }
 
         [field: NonSerialized]
         public bool isPlaying { get; private set; }

@@ -34,13 +34,8 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        [SerializeField] private bool m_Enabled = true;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
+        public bool enabled { get; set; } = true;
     }
 
     public class BoxCollider : Collider

@@ -27,15 +27,9 @@ namespace UnityEngine
     {
         // Keyed by the renderer object itself, so a clone made by Instantiate never shares its original's instance.
         private static readonly ConditionalWeakTable<Renderer, Material> instances = new ConditionalWeakTable<Renderer, Material>();
-
-        [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material m_Material;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
+        public bool enabled { get; set; } = true;
 
         // As in Unity, the first read copies the assigned material into an instance owned by this renderer.
         public Material material

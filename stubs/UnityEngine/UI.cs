@@ -19,14 +19,9 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
 
-        public Sprite sprite
-        {
-            get => m_Sprite;
-            set => m_Sprite = value;
-        }
+        public Sprite sprite { get; set; }
 
         public float fillAmount
         {
@@ -48,13 +43,7 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        [SerializeField] private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get => m_Interactable;
-            set => m_Interactable = value;
-        }
+        public bool interactable { get; set; } = true;
     }
 
     public class Button : Selectable
@@ -64,13 +53,7 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
     // Unity's rules: turning a grouped toggle on turns the group's others off (each fires its event);
@@ -143,7 +126,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : MonoBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
         // Registered at run time by the toggles' OnEnable, never serialized.
         [NonSerialized] private List<Toggle> m_Toggles;
 
@@ -157,11 +139,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool allowSwitchOff
-        {
-            get => m_AllowSwitchOff;
-            set => m_AllowSwitchOff = value;
-        }
+        public bool allowSwitchOff { get; set; }
 
         public void RegisterToggle(Toggle toggle)
         {
