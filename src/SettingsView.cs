@@ -27,6 +27,8 @@ public class SettingsView : AbstractUIView
         Debug.Log("---------------------");
         
         // Any nonzero volume reads as on.
+        musicToggle.Value = Convert.ToBoolean(SoundManager.instance.MusicVolume);
+        musicToggle.GetComponent<Toggle>().isOn = Convert.ToBoolean(SoundManager.instance.MusicVolume);
         soundToggle.Value = Convert.ToBoolean(SoundManager.instance.SfxVolume);
         soundToggle.GetComponent<Toggle>().isOn = Convert.ToBoolean(SoundManager.instance.SfxVolume);
     }

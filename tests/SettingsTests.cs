@@ -40,7 +40,9 @@ public class SettingsTests : AppTest
 
         Clear();
         Start();
-        Assert.Equal(0f, SoundManager.instance.MusicVolume);
+        Do("click Settings");
+        Until(() => Active("SettingsView"));
+        Assert.False(Get<Toggle>("SettingsView/Music").isOn);
         Assert.Equal(0f, Get<AudioSource>("MusicSource").volume);
     }
 
