@@ -49,7 +49,7 @@ public class BugReporter : MonoBehaviour
 
     void SendReport(string message, string stackTrace, string errorType)
     {
-        HTTPRequest request = new HTTPRequest(new Uri("https://backend.example/errors"), HTTPMethods.Post, null);
+        HTTPRequest request = new HTTPRequest(new Uri("https://backend.example/errors"));
         request.AddField("error[message]", "Live Photo: " + message);
 		request.AddField("error[stack_trace]", stackTrace);
 		request.AddField("error[error_type]", errorType);

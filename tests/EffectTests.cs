@@ -110,18 +110,12 @@ public class EffectTests : AppTest
     }
 
     [Fact]
-    public void SmallComponentsPlayTheirSoundsAndShowTheirState()
+    public void SmallComponentsPlayTheirSounds()
     {
         Start();
         Do("click Settings");
         Assert.Equal("Click", SoundManager.instance.efxSource.LastPlayed.name);
         Assert.Equal("Paper", SoundManager.instance.efxSourcehelper.LastPlayed.name);
-        Do("toggle Sound");
-        Assert.True(Active("Sound/Off"));
-        Assert.False(Active("Sound/On"));
-        Do("toggle Sound");
-        Assert.True(Active("Sound/On"));
-        Assert.Equal(1f, SoundManager.instance.SfxVolume);
     }
 
     [Fact]

@@ -22,12 +22,12 @@ public class FormsTests : AppTest
         Do("click SupportView/Send");
         Wait(0.3f);
         Assert.True(Get<Text>("WrongMessageText").color.a > 0f);
-        Assert.Null(Posted("/technical_support/create"));
+        Assert.Null(FormSent("/technical_support/create"));
 
         Do("type SupportView/Message The effects do not load on my phone.");
         Do("click SupportView/Send");
-        Until(() => Posted("/technical_support/create") != null);
-        var fields = Posted("/technical_support/create").Fields;
+        Until(() => FormSent("/technical_support/create") != null);
+        var fields = FormSent("/technical_support/create").Fields;
         Assert.Equal("ann@example.org", fields["email"]);
         Assert.Equal("The effects do not load on my phone.", fields["message"]);
         Assert.Equal("5", fields["application_id"]);
@@ -48,8 +48,8 @@ public class FormsTests : AppTest
 
         Do("type GiftView/Email bob@example.org");
         Do("click GiftView/Send");
-        Until(() => Posted("/api/v1/send_email/create") != null);
-        var fields = Posted("/api/v1/send_email/create").Fields;
+        Until(() => FormSent("/api/v1/send_email/create") != null);
+        var fields = FormSent("/api/v1/send_email/create").Fields;
         Assert.Equal("bob@example.org", fields["email"]);
         Assert.Equal("5", fields["application_id"]);
         Assert.Equal("EN", fields["lang"]);
@@ -66,7 +66,7 @@ public class FormsTests : AppTest
         Do("type GiftView/Email bob@example.org");
         Do("click GiftView/Send");
         Wait(1f);
-        Assert.Null(Posted("/api/v1/send_email/create"));
+        Assert.Null(FormSent("/api/v1/send_email/create"));
         Assert.True(Active("GiftView"));
     }
 
@@ -92,8 +92,8 @@ public class FormsTests : AppTest
     public void PushTokenIsPostedAtStart()
     {
         Start();
-        Until(() => Posted("/api/v1/devices/create") != null);
-        var fields = Posted("/api/v1/devices/create").Fields;
+        Until(() => FormSent("/api/v1/devices/create") != null);
+        var fields = FormSent("/api/v1/devices/create").Fields;
         Assert.StartsWith("standin-", fields["device[token]"]);
         Assert.Equal("android", fields["device[device_type]"]);
         Assert.Equal("5", fields["device[application_id]"]);
@@ -106,8 +106,8 @@ public class FormsTests : AppTest
     {
         Start();
         Debug.LogError("The effect could not be placed");
-        Until(() => Posted("/errors") != null);
-        var fields = Posted("/errors").Fields;
+        Until(() => FormSent("/errors") != null);
+        var fields = FormSent("/errors").Fields;
         Assert.Equal("Live Photo: The effect could not be placed", fields["error[message]"]);
         Assert.Equal("Error", fields["error[error_type]"]);
         Assert.Equal("5", fields["error[app_id]"]);

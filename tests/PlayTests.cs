@@ -69,15 +69,6 @@ public class PlayTests : AppTest
     }
 
     [Fact]
-    public void VariantLoadsItsParentsBundle()
-    {
-        Start();
-        Play("Animals");
-        Found(12);
-        Assert.True(Handler(12).ObjectEffect.GetComponent<InteractiveActivator>() != null);
-    }
-
-    [Fact]
     public void EffectIsRemovedAfterFiveSecondsNotFoundAndByAnotherTarget()
     {
         Start();
@@ -93,7 +84,7 @@ public class PlayTests : AppTest
         Found(12);
         Wait(0.1f);
         Assert.True(Handler(11).ObjectEffect == null);
-        Assert.True(Handler(12).ObjectEffect != null);
+        Assert.True(Handler(12).ObjectEffect.GetComponent<InteractiveActivator>() != null);
     }
 
     [Fact]

@@ -16,6 +16,7 @@ public class SettingsTests : AppTest
         Wait(2f);
 
         Do("toggle Sound");
+        Assert.True(Active("Sound/Off"));
         Assert.Equal(0f, SoundManager.instance.SfxVolume);
         Assert.Equal(0f, PlayerPrefs.GetFloat("SfxVolume"));
         Do("toggle Music");

@@ -16,6 +16,7 @@ public class StartupTests : AppTest
         Until(() => Find("LoaderView") == null && Object.FindObjectOfType<CollectionView>() != null);
 
         Assert.True(File.Exists(Path.Combine(Data, "config.json")));
+        Assert.Equal(Config.API_TOKEN, FormSent("/applications/5.json").Fields["api_token"]);
         Assert.True(Active("Animals/PlayInactive"));
         Assert.True(Active("Toys/PlayInactive"));
         Assert.True(Active("Space/Buy"));

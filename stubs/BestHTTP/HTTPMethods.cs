@@ -4,11 +4,6 @@ namespace BestHTTP
     public enum HTTPMethods
     {
         Get,
-        Head,
-        Post,
-        Put,
-        Delete,
-        Patch,
-        Options
+        Post
     }
 }

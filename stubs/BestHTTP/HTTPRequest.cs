@@ -20,7 +20,6 @@ namespace BestHTTP
         private volatile bool _aborted;
         private HTTPRequestStates _resultState;
         private HTTPResponse _resultResponse;
-        private Exception _resultException;
 
         internal OnRequestFinishedDelegate Callback;
         internal volatile bool ConnectTimedOut;
@@ -50,14 +49,7 @@ namespace BestHTTP
         public HTTPRequestStates State { get; private set; }
 
         /// <summary>
-        /// What went wrong when the state is Error or a time-out.
-        /// </summary>
-        public Exception Exception { get; private set; }
-
-        public HTTPResponse Response { get; private set; }
-
-        /// <summary>
-        /// A form field, sent url-encoded as the body of any method but GET and HEAD.
+        /// A form field, sent url-encoded as the request's body whatever its method.
         /// </summary>
         public void AddField(string fieldName, string value)
         {
@@ -114,7 +106,6 @@ namespace BestHTTP
             State = HTTPRequestStates.Processing;
             HTTPRequestStates state;
             HTTPResponse response = null;
-            Exception error = null;
             using (CancellationTokenSource timeout = new CancellationTokenSource(Timeout))
             using (CancellationTokenSource linked = CancellationTokenSource.CreateLinkedTokenSource(_abort.Token, timeout.Token))
             {
@@ -124,20 +115,19 @@ namespace BestHTTP
                         throw new NotSupportedException("Unsupported URI: " + target.OriginalString);
                     using (HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(_method.ToString().ToUpperInvariant()), target))
                     {
-                        if (_fields.Count > 0 && _method != HTTPMethods.Get && _method != HTTPMethods.Head)
+                        if (_fields.Count > 0)
                             message.Content = new FormUrlEncodedContent(_fields);
                         message.Options.Set(HTTPManager.RequestKey, this);
                         using (HttpResponseMessage reply = await HTTPManager.Client.SendAsync(message, linked.Token))
                         {
                             byte[] data = await reply.Content.ReadAsByteArrayAsync(linked.Token);
-                            response = new HTTPResponse((int)reply.StatusCode, reply.ReasonPhrase, data);
+                            response = new HTTPResponse((int)reply.StatusCode, data);
                         }
                     }
                     state = HTTPRequestStates.Finished;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    error = e;
                     state = _aborted ? HTTPRequestStates.Aborted
                         : ConnectTimedOut ? HTTPRequestStates.ConnectionTimedOut
                         : timeout.IsCancellationRequested ? HTTPRequestStates.TimedOut
@@ -146,7 +136,6 @@ namespace BestHTTP
             }
             _resultState = state;
             _resultResponse = response;
-            _resultException = error;
             HTTPManager.Complete(this);
         }
 
@@ -156,13 +145,11 @@ namespace BestHTTP
         internal void Finish()
         {
             State = _aborted ? HTTPRequestStates.Aborted : _resultState;
-            Response = _aborted ? null : _resultResponse;
-            Exception = _aborted ? null : _resultException;
             if (Callback == null)
                 return;
             try
             {
-                Callback(this, Response);
+                Callback(this, _aborted ? null : _resultResponse);
             }
             catch (Exception e)
             {

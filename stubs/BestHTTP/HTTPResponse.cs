@@ -7,19 +7,13 @@ namespace BestHTTP
     {
         private string _dataAsText;
 
-        public HTTPResponse(int statusCode, string message, byte[] data)
+        public HTTPResponse(int statusCode, byte[] data)
         {
             StatusCode = statusCode;
-            Message = message;
             Data = data;
         }
 
         public int StatusCode { get; private set; }
-
-        /// <summary>
-        /// The reason phrase of the status line.
-        /// </summary>
-        public string Message { get; private set; }
 
         public byte[] Data { get; private set; }
 
