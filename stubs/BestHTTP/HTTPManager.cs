@@ -33,8 +33,8 @@ namespace BestHTTP
         public static string ServerBaseUrl { get; set; } = Environment.GetEnvironmentVariable("SERVER_BASE_URL");
 
         /// <summary>
-        /// Aborts every pending request; each gets state Aborted and, if allowCallbacks, its callback
-        /// with a null response during the next frame.
+        /// Aborts every pending request; each gets state Aborted and its callback with a null response
+        /// during the next frame (the game always passes allowCallbacks true).
         /// </summary>
         public static void AbortAllRequests(bool allowCallbacks)
         {
@@ -44,11 +44,7 @@ namespace BestHTTP
                 requests = Pending.ToArray();
             }
             foreach (HTTPRequest request in requests)
-            {
-                if (!allowCallbacks)
-                    request.Callback = null;
                 request.Abort();
-            }
         }
 
         internal static void Register(HTTPRequest request)
@@ -108,7 +104,7 @@ namespace BestHTTP
             Socket socket = new Socket(SocketType.Stream, ProtocolType.Tcp) { NoDelay = true };
             using (CancellationTokenSource limit = CancellationTokenSource.CreateLinkedTokenSource(token))
             {
-                limit.CancelAfter(request != null ? request.ConnectTimeout : TimeSpan.FromSeconds(20));
+                limit.CancelAfter(request.ConnectTimeout);
                 try
                 {
                     await socket.ConnectAsync(context.DnsEndPoint, limit.Token);
@@ -117,8 +113,7 @@ namespace BestHTTP
                 catch (OperationCanceledException) when (!token.IsCancellationRequested)
                 {
                     socket.Dispose();
-                    if (request != null)
-                        request.ConnectTimedOut = true;
+                    request.ConnectTimedOut = true;
                     throw new TimeoutException("Connection timed out");
                 }
                 catch

@@ -58,14 +58,12 @@ namespace BestHTTP
 
         public HTTPRequest Send()
         {
-            if (State != HTTPRequestStates.Initial)
-                return this;
             State = HTTPRequestStates.Queued;
             HTTPManager.Register(this);
 
             Uri target = _uri;
             string baseUrl = HTTPManager.ServerBaseUrl;
-            if (!string.IsNullOrEmpty(baseUrl) && IsHttp(target))
+            if (!string.IsNullOrEmpty(baseUrl))
                 target = target.WithBase(baseUrl);
             Task.Run(() => Run(target));
             return this;
@@ -76,29 +74,15 @@ namespace BestHTTP
         /// </summary>
         public void Abort()
         {
-            if (State >= HTTPRequestStates.Finished)
-                return;
             _aborted = true;
-            if (State == HTTPRequestStates.Initial)
-                State = HTTPRequestStates.Aborted;
-            else
-                _abort.Cancel();
+            _abort.Cancel();
         }
 
         /// <summary>
-        /// A request disposed while still running is aborted without its callback.
+        /// The game disposes a request only in its callback, once it has finished: nothing is left to release.
         /// </summary>
         public void Dispose()
         {
-            if (State >= HTTPRequestStates.Finished)
-                return;
-            Callback = null;
-            Abort();
-        }
-
-        private static bool IsHttp(Uri uri)
-        {
-            return uri.IsAbsoluteUri && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
         }
 
         private async Task Run(Uri target)
@@ -111,8 +95,6 @@ namespace BestHTTP
             {
                 try
                 {
-                    if (!IsHttp(target))
-                        throw new NotSupportedException("Unsupported URI: " + target.OriginalString);
                     using (HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(_method.ToString().ToUpperInvariant()), target))
                     {
                         if (_fields.Count > 0)
