@@ -155,19 +155,6 @@ namespace DG.Tweening
                 return;
             }
             t.active = false;
-            if (complete && !t.TargetDead())
-            {
-                try
-                {
-                    t.GoToEnd();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    return;
-                }
-                t.Fire();
-            }
         }
     }
 }

@@ -13,16 +13,16 @@ namespace DG.Tweening
             return To(target, duration, () =>
             {
                 Vector3 start = target.localScale;
-                return e => target.localScale = Lerp(start, endValue, e, false);
+                return e => target.localScale = Lerp(start, endValue, e);
             });
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return To(target, duration, () =>
             {
                 Vector3 start = target.localPosition;
-                return e => target.localPosition = Lerp(start, endValue, e, snapping);
+                return e => target.localPosition = Lerp(start, endValue, e);
             });
         }
 
@@ -34,13 +34,13 @@ namespace DG.Tweening
                 return e =>
                 {
                     Vector3 p = target.localPosition;
-                    p.y = Lerp(start, endValue, e, snapping);
+                    p.y = Lerp(start, endValue, e);
                     target.localPosition = p;
                 };
             });
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return To(target, duration, () =>
             {
@@ -48,7 +48,7 @@ namespace DG.Tweening
                 return e =>
                 {
                     Vector3 p = target.position;
-                    p.y = Lerp(start, endValue, e, snapping);
+                    p.y = Lerp(start, endValue, e);
                     target.position = p;
                 };
             });
@@ -62,7 +62,7 @@ namespace DG.Tweening
                 Vector3 start = target.position, done = Vector3.zero, written = start;
                 return e =>
                 {
-                    Vector3 now = Lerp(Vector3.zero, byValue, e, snapping);
+                    Vector3 now = Lerp(Vector3.zero, byValue, e);
                     // Alone on the object, it ends exactly on start + byValue, without the rounding of the sums.
                     bool alone = e == 1f && target.position == written;
                     target.position = written = alone ? start + byValue : target.position + (now - done);
@@ -119,15 +119,15 @@ namespace DG.Tweening
             return DOTween.Add(new Tweener(target, duration, setup));
         }
 
-        internal static float Lerp(float a, float b, float e, bool snapping)
+        internal static float Lerp(float a, float b, float e)
         {
             float v = e == 1f ? b : a + (b - a) * e;
-            return snapping ? Mathf.Round(v) : v;
+            return v;
         }
 
-        internal static Vector3 Lerp(Vector3 a, Vector3 b, float e, bool snapping)
+        internal static Vector3 Lerp(Vector3 a, Vector3 b, float e)
         {
-            return new Vector3(Lerp(a.x, b.x, e, snapping), Lerp(a.y, b.y, e, snapping), Lerp(a.z, b.z, e, snapping));
+            return new Vector3(Lerp(a.x, b.x, e), Lerp(a.y, b.y, e), Lerp(a.z, b.z, e));
         }
 
         internal static Color Lerp(Color a, Color b, float e)
@@ -143,12 +143,12 @@ namespace DG.Tweening
             return To(target, duration, () =>
             {
                 Vector2 start = target.anchoredPosition;
-                return e => target.anchoredPosition = new Vector2(Lerp(start.x, endValue.x, e, snapping),
-                    Lerp(start.y, endValue.y, e, snapping));
+                return e => target.anchoredPosition = new Vector2(Lerp(start.x, endValue.x, e),
+                    Lerp(start.y, endValue.y, e));
             });
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return To(target, duration, () =>
             {
@@ -156,7 +156,7 @@ namespace DG.Tweening
                 return e =>
                 {
                     Vector2 p = target.anchoredPosition;
-                    p.x = Lerp(start, endValue, e, snapping);
+                    p.x = Lerp(start, endValue, e);
                     target.anchoredPosition = p;
                 };
             });
@@ -170,7 +170,7 @@ namespace DG.Tweening
                 return e =>
                 {
                     Vector2 p = target.anchoredPosition;
-                    p.y = Lerp(start, endValue, e, snapping);
+                    p.y = Lerp(start, endValue, e);
                     target.anchoredPosition = p;
                 };
             });
@@ -193,7 +193,7 @@ namespace DG.Tweening
                 return e =>
                 {
                     Color c = target.color;
-                    c.a = Lerp(start, endValue, e, false);
+                    c.a = Lerp(start, endValue, e);
                     target.color = c;
                 };
             });
@@ -223,7 +223,7 @@ namespace DG.Tweening
             return To(target, duration, () =>
             {
                 float start = target.volume;
-                return e => target.volume = Lerp(start, endValue, e, false);
+                return e => target.volume = Lerp(start, endValue, e);
             });
         }
     }

@@ -49,9 +49,6 @@ namespace DG.Tweening
         // Back to the start of a loop, putting the start values back.
         internal abstract void Rewind();
 
-        // Jumps to the end values, as Kill(true) does.
-        internal abstract void GoToEnd();
-
         internal virtual bool TargetDead()
         {
             return target is UnityEngine.Object o && o == null;
@@ -203,16 +200,6 @@ namespace DG.Tweening
             time = 0f;
             apply?.Invoke(0f);
         }
-
-        internal override void GoToEnd()
-        {
-            if (!started)
-            {
-                started = true;
-                Startup();
-            }
-            apply(1f);
-        }
     }
 
     public sealed class Sequence : Tween
@@ -270,16 +257,6 @@ namespace DG.Tweening
                 t.loopsDone = 0;
             }
             index = 0;
-        }
-
-        internal override void GoToEnd()
-        {
-            started = true;
-            for (; index < items.Count; index++)
-            {
-                items[index].GoToEnd();
-                items[index].Fire();
-            }
         }
     }
 }

@@ -7,18 +7,13 @@ namespace Vuforia
     {
         public enum CameraDirection
         {
-            CAMERA_DEFAULT,
             CAMERA_BACK,
             CAMERA_FRONT
         }
 
         public enum FocusMode
         {
-            FOCUS_MODE_NORMAL,
-            FOCUS_MODE_TRIGGERAUTO,
-            FOCUS_MODE_CONTINUOUSAUTO,
-            FOCUS_MODE_INFINITY,
-            FOCUS_MODE_MACRO
+            FOCUS_MODE_CONTINUOUSAUTO
         }
 
         static CameraDevice sInstance;
@@ -34,16 +29,14 @@ namespace Vuforia
         public bool IsInitialized { get; private set; }
         public bool IsStarted { get; private set; }
         public bool TorchOn { get; private set; }
-        public FocusMode CurrentFocusMode { get; private set; } = FocusMode.FOCUS_MODE_NORMAL;
 
-        // The default camera is the back camera.
         public bool Init(CameraDirection direction)
         {
             if (IsInitialized)
             {
                 return false;
             }
-            var newDirection = direction == CameraDirection.CAMERA_DEFAULT ? CameraDirection.CAMERA_BACK : direction;
+            var newDirection = direction;
             if (newDirection != mDirection)
             {
                 Console.WriteLine("[Camera] direction " + newDirection);
@@ -92,7 +85,6 @@ namespace Vuforia
             {
                 return false;
             }
-            CurrentFocusMode = mode;
             return true;
         }
 

@@ -12,8 +12,6 @@ namespace Vuforia
     {
         public enum StorageType
         {
-            STORAGE_APP,
-            STORAGE_APPRESOURCE,
             STORAGE_ABSOLUTE
         }
     }
@@ -100,7 +98,7 @@ namespace Vuforia
             return true;
         }
 
-        // With destroyTrackables the targets' GameObjects go too; otherwise they stay but are no longer tracked.
+        // The targets' GameObjects stay but are no longer tracked.
         public void DestroyAllDataSets(bool destroyTrackables)
         {
             foreach (var dataSet in mDataSets)
@@ -110,10 +108,6 @@ namespace Vuforia
                     if (behaviour != null)
                     {
                         behaviour.mDataSet = null;
-                        if (destroyTrackables)
-                        {
-                            UnityEngine.Object.Destroy(behaviour.gameObject);
-                        }
                     }
                 }
                 dataSet.mBehaviours.Clear();
@@ -139,14 +133,6 @@ namespace Vuforia
         // Reads a dataset0.xml and creates one "New Game Object" with an ImageTargetBehaviour per ImageTarget.
         public bool Load(string path, VuforiaUnity.StorageType storageType)
         {
-            if (storageType == VuforiaUnity.StorageType.STORAGE_APP)
-            {
-                path = Path.Combine(Application.persistentDataPath, path);
-            }
-            else if (storageType == VuforiaUnity.StorageType.STORAGE_APPRESOURCE)
-            {
-                path = Path.Combine(AppContext.BaseDirectory, path);
-            }
             List<string> names;
             try
             {
@@ -203,10 +189,6 @@ namespace Vuforia
                 if (destroyGameObjects)
                 {
                     UnityEngine.Object.Destroy(behaviour.gameObject);
-                }
-                else
-                {
-                    UnityEngine.Object.Destroy(behaviour);
                 }
             }
         }
