@@ -121,8 +121,7 @@ namespace DG.Tweening
 
         internal static float Lerp(float a, float b, float e)
         {
-            float v = e == 1f ? b : a + (b - a) * e;
-            return v;
+            return e == 1f ? b : a + (b - a) * e;
         }
 
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float e)

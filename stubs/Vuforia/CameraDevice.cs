@@ -1,4 +1,4 @@
-// Stand-in for the Vuforia camera device: keeps direction, torch, focus and started state.
+// Stand-in for the Vuforia camera device: keeps direction, torch and started state.
 using System;
 
 namespace Vuforia
@@ -36,12 +36,11 @@ namespace Vuforia
             {
                 return false;
             }
-            var newDirection = direction;
-            if (newDirection != mDirection)
+            if (direction != mDirection)
             {
-                Console.WriteLine("[Camera] direction " + newDirection);
+                Console.WriteLine("[Camera] direction " + direction);
             }
-            mDirection = newDirection;
+            mDirection = direction;
             IsInitialized = true;
             return true;
         }
