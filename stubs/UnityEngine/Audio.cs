@@ -5,17 +5,13 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        private int m_Samples, m_Frequency;
-
         private AudioClip()
         {
         }
 
-        public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, m_Samples = lengthSamples, m_Frequency = frequency };
+            return new AudioClip { name = name };
         }
     }
 

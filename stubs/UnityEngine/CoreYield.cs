@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         internal AsyncOperation(bool done = true) { isDone = done; }
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 
     // Waits while keepWaiting is true (WWW derives from this).

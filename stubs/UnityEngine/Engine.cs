@@ -194,7 +194,6 @@ namespace UnityEngine
         // ---- Invoke ----
         internal static void AddInvoke(MonoBehaviour owner, string method, float time) => invokes.Add((owner, method, Time.time + time));
         internal static void CancelInvokes(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Exists(i => i.owner == owner && (method == null || i.method == method));
 
         static void RunInvokes()
         {

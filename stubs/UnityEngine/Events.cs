@@ -34,8 +34,6 @@ namespace UnityEngine.Events
             (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        public void RemoveAllListeners() => Calls.Clear();
-
         protected void AddCall(Delegate d)
         {
             if (d != null)
@@ -146,7 +144,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
         public void Invoke(T0 arg0) => InvokeAll(true, arg0, d => ((UnityAction<T0>)d)(arg0));
     }
 }

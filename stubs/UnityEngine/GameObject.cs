@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool activeSelf0 = true, live, dontDestroy, isPrefab;
         Transform tr;
 
-        public GameObject() : this("New Game Object", false) { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {
@@ -32,8 +31,6 @@ namespace UnityEngine
         public Transform transform => tr;
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf => activeSelf0;
         public bool activeInHierarchy => activeSelf0 && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
         internal bool ShouldBeLive => !isPrefab && !destroyed && activeInHierarchy;
@@ -62,7 +59,7 @@ namespace UnityEngine
                 return tr;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var req in new[] { rc.m_Type0 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             var c = Create(type);
             components.Add(c);
@@ -127,9 +124,7 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => SendMessage(methodName, value);
         public void SendMessage(string methodName, object value)
         {
             foreach (var c in components.ToArray())

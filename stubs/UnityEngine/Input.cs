@@ -27,15 +27,13 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        static readonly bool[] held = new bool[3], prev = new bool[3], bDown = new bool[3], bUp = new bool[3];
+        static readonly bool[] held = new bool[3];
         static Touch[] touchList = Array.Empty<Touch>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; private set; }
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetMouseButton(int button) => held[button];
-        public static bool GetMouseButtonDown(int button) => bDown[button];
-        public static bool GetMouseButtonUp(int button) => bUp[button];
         public static int touchCount => touchList.Length;
         public static Touch[] touches => (Touch[])touchList.Clone();
         public static Touch GetTouch(int index) => touchList[index];
@@ -53,19 +51,11 @@ namespace UnityEngine
             down.Clear();
             down.UnionWith(pressed);
             pressed.Clear();
-            for (int i = 0; i < 3; i++)
-            {
-                bDown[i] = held[i] && !prev[i];
-                bUp[i] = !held[i] && prev[i];
-                prev[i] = held[i];
-            }
         }
 
         internal static void EndFrame()
         {
             down.Clear();
-            Array.Clear(bDown);
-            Array.Clear(bUp);
         }
 
         internal static void Reset()
@@ -73,7 +63,6 @@ namespace UnityEngine
             EndFrame();
             pressed.Clear();
             Array.Clear(held);
-            Array.Clear(prev);
             touchList = Array.Empty<Touch>();
             axes.Clear();
             mousePosition = Vector3.zero;

@@ -27,9 +27,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public class Collider : Component
@@ -42,12 +40,6 @@ namespace UnityEngine
     {
         [SerializeField] private Vector3 m_Center;
         [SerializeField] private Vector3 m_Size = Vector3.one;
-
-        public Vector3 center
-        {
-            get => m_Center;
-            set => m_Center = value;
-        }
 
         public Vector3 size
         {
@@ -83,7 +75,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
     }
 
@@ -106,7 +97,7 @@ namespace UnityEngine
                 {
                     best = dist;
                     found = true;
-                    hitInfo = new RaycastHit { point = ray.GetPoint(dist), distance = dist, collider = box };
+                    hitInfo = new RaycastHit { point = ray.GetPoint(dist), collider = box };
                 }
             }
             return found;

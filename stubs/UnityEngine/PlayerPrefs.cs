@@ -48,12 +48,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, d => d.Ints[key] = value);
         public static void SetFloat(string key, float value) => Set(key, d => d.Floats[key] = value);
         public static void SetString(string key, string value) => Set(key, d => d.Strings[key] = value ?? "");
-        public static void DeleteKey(string key) => Set(key, d => { });
-        public static void DeleteAll()
-        {
-            lock (gate) { store = Data; store.Ints.Clear(); store.Floats.Clear(); store.Strings.Clear(); Write(); }
-        }
-        public static void Save() { }
 
         static void Set(string key, System.Action<Store> change)
         {

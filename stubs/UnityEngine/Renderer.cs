@@ -5,19 +5,13 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-
-        internal Material()
-        {
-        }
 
         public Material(Material source)
         {
             if (source != null)
             {
                 name = source.name;
-                mainTexture = source.mainTexture;
                 mainTextureOffset = source.mainTextureOffset;
             }
         }

@@ -57,7 +57,7 @@ namespace UnityEngine.UI
     }
 
     // Unity's rules: turning a grouped toggle on turns the group's others off (each fires its event);
-    // turning the last one off is refused unless allowSwitchOff. Only active, enabled toggles are grouped.
+    // turning the last one off is refused. Only active, enabled toggles are grouped.
     public class Toggle : Selectable
     {
         [Serializable]
@@ -114,7 +114,7 @@ namespace UnityEngine.UI
             m_IsOn = value;
             if (m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled)
             {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (m_IsOn || !m_Group.AnyTogglesOn())
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
@@ -138,8 +138,6 @@ namespace UnityEngine.UI
                 return m_Toggles;
             }
         }
-
-        public bool allowSwitchOff { get; set; }
 
         public void RegisterToggle(Toggle toggle)
         {

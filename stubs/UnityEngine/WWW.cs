@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             if (url != null && url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
             {
                 string path = url.Substring(5);
@@ -45,7 +44,6 @@ namespace UnityEngine
             isDone = true;
         }
 
-        public string url { get; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
