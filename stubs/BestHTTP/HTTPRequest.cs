@@ -63,7 +63,7 @@ namespace BestHTTP
 
             Uri target = _uri;
             string baseUrl = HTTPManager.ServerBaseUrl;
-            if (!string.IsNullOrEmpty(baseUrl))
+            if (!string.IsNullOrEmpty(baseUrl) && (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps))
                 target = target.WithBase(baseUrl);
             Task.Run(() => Run(target));
             return this;

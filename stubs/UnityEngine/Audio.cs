@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio: clips carry a name and length only; a source plays nothing, it keeps isPlaying true from Play until Stop (whatever the clip's length) and remembers the last clip played.
+// Stand-in for Unity's audio: clips carry a name only; a source plays nothing, it keeps isPlaying true from Play until Stop (whatever the clip's length) and remembers the last clip played.
 using System;
 
 namespace UnityEngine
