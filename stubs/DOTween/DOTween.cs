@@ -150,11 +150,10 @@ namespace DG.Tweening
 
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t == null || !t.active || t.parent != null)
+            if (t != null && t.parent == null)
             {
-                return;
+                t.active = false;
             }
-            t.active = false;
         }
     }
 }

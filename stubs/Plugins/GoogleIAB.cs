@@ -26,7 +26,7 @@ namespace Prime31
 
         public static void queryInventory(string[] skus)
         {
-            var owned = (skus ?? new string[0]).Where(sOwned.Contains).Distinct().ToList();
+            var owned = skus.Where(sOwned.Contains).Distinct().ToList();
             var purchases = owned.Select(Purchase).ToList();
             var infos = owned.Select(s => new GoogleSkuInfo()).ToList();
             GoogleIABManager.QueryInventorySucceeded(purchases, infos);
@@ -34,7 +34,7 @@ namespace Prime31
 
         public static void purchaseProduct(string sku)
         {
-            if (sku != null && sOwned.Contains(sku))
+            if (sOwned.Contains(sku))
             {
                 GoogleIABManager.PurchaseSucceeded(Purchase(sku));
             }

@@ -186,10 +186,7 @@ namespace Vuforia
                 }
                 behaviour.mDataSet.mBehaviours.Remove(behaviour);
                 behaviour.mDataSet = null;
-                if (destroyGameObjects)
-                {
-                    UnityEngine.Object.Destroy(behaviour.gameObject);
-                }
+                UnityEngine.Object.Destroy(behaviour.gameObject);
             }
         }
 
