@@ -124,6 +124,10 @@ public class AppController : MonoBehaviour
 
     void OnDestroy()
     {
+        // A later instance returned early from Awake and subscribed nothing.
+        if (_dataLoader == null)
+            return;
+
         // Mirrors every subscription made in Awake.
         GoogleCloudMessagingManager.registrationSucceededEvent -= RemoteRegistrationSucceededEvent;
         GoogleIABManager.purchaseSucceededEvent -= GoogleIABManager_PurchaseSucceeded;
@@ -368,7 +372,9 @@ public class AppController : MonoBehaviour
     {
         HTTPRequest request = new HTTPRequest(new Uri("https://backend.example/api/v1/devices/create"), HTTPMethods.Post, (HTTPRequest req, HTTPResponse response) =>
             {
-                Debug.Log(response.StatusCode);
+                // No response comes when the request fails, times out or is aborted.
+                if (response != null)
+                    Debug.Log(response.StatusCode);
             });
 		request.AddField("device[token]", token);
         request.AddField("device[device_type]", "android");

@@ -39,6 +39,11 @@ public class BugReporter : MonoBehaviour
         Application.logMessageReceived += HandleLog;
     }
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= HandleLog;
+    }
+
     void HandleLog(string logString, string stackTrace, LogType type)
     {
         // Only LogType.Error is sent. Exceptions and asserts arrive as other LogType values and

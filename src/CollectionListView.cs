@@ -77,7 +77,7 @@ public class CollectionListView : AbstractUIView
 		float single2 = 1f;
 		int visibleIndex = this.GetVisibleIndex();
 		int num = (visibleIndex + 4 < this._collectionsView.Count ? visibleIndex + 4 : this._collectionsView.Count - 1);
-		float anchoredPosition = this._collectionsView[num].GetComponent<RectTransform>().anchoredPosition.y - this.containerHeight * 2f;
+		float anchoredPosition = (num < 0 ? 0f : this._collectionsView[num].GetComponent<RectTransform>().anchoredPosition.y) - this.containerHeight * 2f;
 		int num1 = 1;
 		for (int i = num; i >= visibleIndex; i--)
 		{
@@ -104,7 +104,7 @@ public class CollectionListView : AbstractUIView
 			CollectionView component = UnityEngine.Object.Instantiate<CollectionView>(this._prefab);
 			this.GetSpriteByUrl(str1, (Sprite sprite) => {
 				component.SetImagePicture(sprite);
-				if (this._amountDownloadingPictures == collections.Count && this._onCompleted != null)
+				if (this._amountDownloadingPictures == this._collectionsView.Count && this._onCompleted != null)
 				{
 					this._onCompleted();
 				}
@@ -149,6 +149,11 @@ public class CollectionListView : AbstractUIView
 		this._amountIteration = 0;
 		this.InitializeCointainers(collectionDatas);
 		this.InitializeCointainers(list);
+		// With no icon on disk no picture loads, so nothing else would complete the list.
+		if (this._collectionsView.Count == 0 && this._onCompleted != null)
+		{
+			this._onCompleted();
+		}
 	}
 
 	public void OnGift()
@@ -186,7 +191,7 @@ public class CollectionListView : AbstractUIView
 		}
 		int visibleIndex = this.GetVisibleIndex();
 		int num = (visibleIndex + 4 < this._collectionsView.Count ? visibleIndex + 4 : this._collectionsView.Count - 1);
-		float single1 = this._collectionsView[num].GetComponent<RectTransform>().anchoredPosition.y - this.containerHeight;
+		float single1 = (num < 0 ? 0f : this._collectionsView[num].GetComponent<RectTransform>().anchoredPosition.y) - this.containerHeight;
 		int num1 = 1;
 		for (int i = visibleIndex; i <= num; i++)
 		{

@@ -57,6 +57,8 @@ public class CollectionView : AbstractUIView
 
 	private AppController _appController;
 
+	private string _baseName;
+
 	public Vector3 FinalPosition
 	{
 		get;
@@ -221,7 +223,11 @@ public class CollectionView : AbstractUIView
 		if (this._collectionData != null)
 		{
 			this._nameLabel.text = this._collectionData.Name;
-			base.gameObject.name = string.Concat(base.gameObject.name, this._nameLabel.text);
+			if (this._baseName == null)
+			{
+				this._baseName = base.gameObject.name;
+			}
+			base.gameObject.name = string.Concat(this._baseName, this._nameLabel.text);
 		}
 	}
 

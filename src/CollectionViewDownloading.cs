@@ -37,6 +37,9 @@ public class CollectionViewDownloading : MonoBehaviour
 
         //reset
         _currentProgress = 0f;
+        _currentProgressInView = 0f;
+        _isCompletedDownload = false;
+        progressSpeed = 0.001f;
         _imageProgressFill.fillAmount = 0f;
     }
 
@@ -89,5 +92,6 @@ public class CollectionViewDownloading : MonoBehaviour
         }
 
         _textProgress.text = (int)(_currentProgressInView * 100) + "%";
+        _imageProgressFill.fillAmount = _currentProgressInView;
     }
 }

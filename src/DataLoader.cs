@@ -113,6 +113,17 @@ public class DataLoader
         {
             DownloadEffectAssets(item, onEffectDownloaded);
         }
+
+        // With every effect already downloaded no callback comes, so the collection completes here.
+        if (maxCallBacks == 0)
+        {
+            VerificationEfffect(_appModel.Collections[collection.id]);
+
+            if (onCompleted != null)
+            {
+                onCompleted();
+            }
+        }
     }
 
     //  PRIVATE METHODS
@@ -493,14 +504,16 @@ public class DataLoader
         string localPath = _pathLocalData + "/collections/" + effect.collection_id + "/" + effect.id;
         int maxCallback = 3;
         int currentAmount = 0;
+        bool isSuccess = true;
 
         Action<bool> onEffectdownload = delegate (bool result)
                 {
                     currentAmount++;
+                    isSuccess &= result;
 
                     if (maxCallback == currentAmount && onCompleted != null)
                     {
-                        onCompleted(result);
+                        onCompleted(isSuccess);
                     }
                 };
 

@@ -29,6 +29,6 @@ public class FaderChildController : MonoBehaviour {
     {
         transform.DOKill();
         // Hiding reverses the fraction: delay 0.2 waits 0.8 * 0.8 = 0.64 s.
-        transform.DOScale(Vector3.zero, disappearDuration).SetDelay(rootDisappearDuration * (1.0f - _appearDelay)).SetEase(_easeAppearFunc);
+        transform.DOScale(Vector3.zero, disappearDuration).SetDelay(rootDisappearDuration * (1.0f - _appearDelay)).SetEase(_easeDisAppearFunc);
     }
 }

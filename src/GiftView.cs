@@ -93,14 +93,14 @@ public class GiftView : AbstractUIView
 
 	private void ShowHintOnText()
 	{
-		DOTween.KillAll(false);
+		this.DOKill(false);
 		this.errorHintText.DOKill(false);
 		this.errorHintText.transform.DOKill(false);
 		this.errorHintText.transform.position = this.emailField.gameObject.transform.position;
 		this.errorHintText.color = this.alphaWhite;
-		DOTween.Sequence().Append(this.errorHintText.DOColor(Color.white, 0.5f)).Append(this.errorHintText.DOColor(this.alphaWhite, 0.5f)).Play<Sequence>();
+		DOTween.Sequence().SetTarget<Sequence>(this).Append(this.errorHintText.DOColor(Color.white, 0.5f)).Append(this.errorHintText.DOColor(this.alphaWhite, 0.5f)).Play<Sequence>();
 		float single = 0.5f;
-		DOTween.Sequence().Append(this.errorHintText.transform.DOBlendableMoveBy(new Vector2(single, single), 0.5f, false)).Append(this.errorHintText.transform.DOBlendableMoveBy(new Vector2(-single, single), 0.5f, false)).Play<Sequence>();
+		DOTween.Sequence().SetTarget<Sequence>(this).Append(this.errorHintText.transform.DOBlendableMoveBy(new Vector2(single, single), 0.5f, false)).Append(this.errorHintText.transform.DOBlendableMoveBy(new Vector2(-single, single), 0.5f, false)).Play<Sequence>();
 	}
 
 	public override void Show()

@@ -79,6 +79,7 @@ public class InteractiveActivator : MonoBehaviour
     {
         _isObjectTracked = isTracked;
         SetPanelHintVisible(_isObjectTracked ? true : false);
+        _isHintVisible = _isObjectTracked;
     }
 
     private void OnDisable()

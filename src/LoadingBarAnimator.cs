@@ -19,6 +19,8 @@ public class LoadingBarAnimator : MonoBehaviour
 
   void Update()
   {
+      if (!on)
+          return;
       float offsetStep = scrollSpeed * Time.deltaTime;
       offset += offsetStep;
       // The offset grows without bound; the texture wrap mode decides how it repeats.

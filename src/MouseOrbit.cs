@@ -58,7 +58,7 @@ public class MouseOrbit : MonoBehaviour
 		
 		if(Input.touchCount == 1 || Input.GetMouseButton(0))
 		{				
-			Touch touch = Input.GetTouch(0);
+			Touch touch = Input.touchCount > 0 ? Input.GetTouch(0) : new Touch();
 			
 			if (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Moved)
 			{

@@ -86,6 +86,10 @@ public class NetworkService : INetworkService
                     if (NotEnoughDiskSpace != null)
                         NotEnoughDiskSpace();
                 }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                {
+                    // Any other failed write (access denied, a bad path) reports false like a failed download.
+                }
             }
             else if (req.State == HTTPRequestStates.Error || req.State == HTTPRequestStates.TimedOut)
             {

@@ -96,6 +96,8 @@ public class PlayModeView : AbstractUIView
         if(fader == null)
             fader = this.GetComponentInChildren<FaderRootController>();
 
+        StopVideoRecording();
+
         if(fader == null)
         {
             OnHided();
@@ -103,9 +105,6 @@ public class PlayModeView : AbstractUIView
         }
 
         fader.Hide(OnHided);
-
-        // Recording is stopped only when a fader exists; without one the early return skips it.
-        StopVideoRecording();
         
     }
 

@@ -24,8 +24,8 @@ public class ScreenShotController : MonoBehaviour
     private CaptureAndSave _capture;
 
     //Scale
-    private int _screenWidth = Screen.width;
-    private int _screenHeight = Screen.height;
+    private int _screenWidth;
+    private int _screenHeight;
 
     private float _borderSize = 0.2f;
 
@@ -60,6 +60,8 @@ public class ScreenShotController : MonoBehaviour
         // Capture waits for the end of the frame so the rendered scene is complete.
         yield return new WaitForEndOfFrame();
 
+        _screenWidth = Screen.width;
+        _screenHeight = Screen.height;
         // Render the image
         RenderTexture rt = new RenderTexture(_screenWidth, _screenHeight, 24);
         _screenCamera.targetTexture = rt;
@@ -88,6 +90,7 @@ public class ScreenShotController : MonoBehaviour
         }
                 
         _capture.refreshGalleryPrefab.GetComponent<RefreshGalleryWrapper>().RefreshGallery(ANDROID_GALLARY_PATH + filename);
+        Destroy(screenShot);
 
         yield return null;
     }

@@ -105,7 +105,7 @@ public class SoundManager : MonoBehaviour
         if (clip != null)
         {
             efxSourcehelper.loop = false;
-            efxSourcehelper.PlayOneShot(clip, _sfxVolume);
+            efxSourcehelper.PlayOneShot(clip);
         }
         else
         {

@@ -71,7 +71,7 @@ public class SupportView : AbstractUIView {
 
 
     public void OnSend() {
-        DG.Tweening.DOTween.KillAll();
+        this.DOKill();
 
         if (_blockEmailSander) return;
 
@@ -100,13 +100,13 @@ public class SupportView : AbstractUIView {
 
         var durationPulsion = 0.5f;
 
-        var seq = DOTween.Sequence();
+        var seq = DOTween.Sequence().SetTarget(this);
         seq.Append(_label.DOColor(Color.white, durationPulsion));
         seq.Append(_label.DOColor(alphaWhite, durationPulsion));
 
         var moveOffset = 0.5f;
 
-        var seq2 = DOTween.Sequence();
+        var seq2 = DOTween.Sequence().SetTarget(this);
         seq2.Append(_label.transform.DOBlendableMoveBy(new Vector2(moveOffset, moveOffset), durationPulsion));
         seq2.Append(_label.transform.DOBlendableMoveBy(new Vector2(-moveOffset, moveOffset), durationPulsion));
 
@@ -127,8 +127,8 @@ public class SupportView : AbstractUIView {
 
                 Hide();
             } else {
-                _emailSendedView.Show();
-                Hide();
+                // The factory returns null while the dialog already exists.
+                DialogFactory.CreateNotificationNoInternetConnection(base.transform.parent)?.Show();
             }
 
             _blockEmailSander = false;

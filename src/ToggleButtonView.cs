@@ -17,7 +17,7 @@ public class ToggleButtonView : MonoBehaviour {
 	void OnEnable () { }
 
 	public void OnClick () {
-		Value = !Value;
+		_value = !_value;
 		UpdateGraphics();
 	}
 

@@ -167,6 +167,7 @@ public class TrackableEventHandler : MonoBehaviour, ITrackableEventHandler
                 www.assetBundle.Unload(false);
                 PlayModeView.Instance.OnEffectLoaded();
             }
+            www.Dispose();
         }
         // Read by AppController to decide whether the review dialog may appear.
         FirstRevivalCompleted = true;

@@ -100,6 +100,7 @@ public class TrainController : MonoBehaviour {
             }
             // Scaling by 0.3 every frame shrinks spin fast: after two frames only 9% remains.
             train2Rigid.angularVelocity *= trainCarAngularMovementDampen;
+            train3Rigid.angularVelocity *= trainCarAngularMovementDampen;
         }
 
         soundTimer -= Time.deltaTime;

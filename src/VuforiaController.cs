@@ -91,9 +91,9 @@ public class VuforiaController
 
     public void UnloadDataSetFromMemory()
     {
-        // Returns early when nothing was loaded, so calling this twice does not destroy the
-        // datasets twice.
-        if (trackables == null || trackables.Count <= 0) return;
+        // Returns early when nothing was loaded since the last unload, so calling this twice does
+        // not destroy the datasets twice.
+        if (trackables == null) return;
 
         foreach (var trackableEventHandler in trackables)
         {

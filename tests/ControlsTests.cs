@@ -35,6 +35,8 @@ public class ControlsTests : AppTest
         Do("click Mirror");
         Assert.Equal(VuforiaRenderer.VideoBackgroundReflection.OFF, Reflection());
 
+        Screen.width = 1920;
+        Screen.height = 1080;
         Do("click Photo");
         string gallery = Path.Combine(Data, "Gallery");
         Until(() => Directory.Exists(gallery) && Directory.GetFiles(gallery).Length == 1);
@@ -53,12 +55,14 @@ public class ControlsTests : AppTest
     }
 
     [Fact]
-    public void LeavingPlayModeReturnsToTheBackCamera()
+    public void LeavingPlayModeStopsRecordingAndReturnsToTheBackCamera()
     {
         Start();
         Play("Animals");
         Do("click PlayModeView/Camera");
+        Do("click Record");
         Do("click PlayModeView/Back");
+        Assert.False(Get<Capture>("VideoCapture").IsCapturing);
         Assert.Equal(CameraDevice.CameraDirection.CAMERA_BACK, CameraDevice.Instance.GetCameraDirection());
         Assert.Equal(VuforiaRenderer.VideoBackgroundReflection.OFF, Reflection());
     }

@@ -1,4 +1,5 @@
 // Job 16: the scripts inside the effects and the small scene components.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -80,6 +81,10 @@ public class EffectTests : AppTest
         Play("Toys");
         Found(21);
         var orbit = Handler(21).ObjectEffect.transform;
+        var exceptions = new List<string>();
+        Application.logMessageReceived += (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+        Do("tap Effect_Magnet(Clone)");
+        Assert.Empty(exceptions);
         for (int i = 0; i < 5; i++)
         {
             Do("touch 500 500 -60 0");

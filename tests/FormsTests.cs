@@ -37,6 +37,21 @@ public class FormsTests : AppTest
     }
 
     [Fact]
+    public void FailedSupportRequestShowsNoInternetAndKeepsTheForm()
+    {
+        Start();
+        host.Server.Stop();
+        Do("click Settings");
+        Do("click SettingsView/Support");
+        Do("type SupportView/Email ann@example.org");
+        Do("type SupportView/Message The effects do not load on my phone.");
+        Do("click SupportView/Send");
+        Until(() => Active("NoInternetView(Clone)"));
+        Assert.False(Active("EmailSendedView"));
+        Assert.Equal("ann@example.org", Get<InputField>("SupportView/Email").text);
+    }
+
+    [Fact]
     public void GiftFormShowsARewardedAdThenPosts()
     {
         Start();

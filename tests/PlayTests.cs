@@ -1,6 +1,7 @@
 // Jobs 3 and 4: downloading a collection's effects, and play mode driven by the AR camera's targets.
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Vuforia;
 using Xunit;
 
@@ -12,6 +13,7 @@ public class PlayTests : AppTest
         Start();
         Do("click Animals/PlayInactive");
         Until(() => Active("Animals/Downloading") && TextOf("Animals/Percent") != "0%");
+        Assert.True(Get<Image>("Animals/Fill").fillAmount > 0f);
         Until(() => Active("Animals/PlayActive"));
         Assert.False(Active("Animals/Downloading"));
         Assert.True(File.Exists(Effect(1, 11, "/dataset0.xml")) && File.Exists(Effect(1, 11, "/dataset0.dat")));
@@ -19,6 +21,10 @@ public class PlayTests : AppTest
         // A variant reuses its parent's bundle.
         Assert.True(File.Exists(Effect(1, 12, "/dataset0.xml")));
         Assert.False(Directory.Exists(Effect(1, 12, "/assets")));
+
+        bool completed = false;
+        AppController.Instance.DataLoader.DownloadAssets(AppController.Instance.AppModel.Collections[1], () => completed = true, null);
+        Assert.True(completed);
     }
 
     [Fact]

@@ -36,8 +36,12 @@ public class SettingsTests : AppTest
         Assert.False(Directory.Exists(Effect(1, 12)));
 
         Do("click SettingsView/Back");
-        Until(() => Active("Animals/PlayInactive"));
-        Assert.Equal("Животные", TextOf("Animals/Name"));
+        Until(() => Active("Животные/PlayInactive"));
+        Assert.Equal("Животные", TextOf("Животные/Name"));
+        Do("click Животные/PlayInactive");
+        Wait(0.1f);
+        Assert.Equal("0%", TextOf("Животные/Percent"));
+        Until(() => Active("Животные/PlayActive"));
 
         Clear();
         Start();

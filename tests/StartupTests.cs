@@ -25,9 +25,14 @@ public class StartupTests : AppTest
         Assert.Equal("Animals", TextOf("Animals/Name"));
         var icons = Enumerable.Range(1, 4).Select(i => Path.Combine(Data, "collections", i.ToString(), "large_icon.jpg")).ToList();
         var written = icons.Select(File.GetLastWriteTimeUtc).ToList();
+        Download("Animals");
 
         Clear();
-        Start();
+        Start(list: false);
+        int loaderHides = 0;
+        Application.logMessageReceived += (message, stackTrace, type) => loaderHides += message == "Hide Loader" ? 1 : 0;
+        Until(() => Find("LoaderView") == null && Object.FindObjectOfType<CollectionView>() != null);
+        Assert.Equal(1, loaderHides);
         Assert.Equal(written, icons.Select(File.GetLastWriteTimeUtc).ToList());
         Assert.Equal(4, Engine.RootObjects().SelectMany(r => r.GetComponentsInChildren<CollectionView>()).Count());
     }
@@ -46,6 +51,20 @@ public class StartupTests : AppTest
         Start(new HostOptions { ServerData = serverData }, list: false);
         Until(() => Active("ServerUnavailableView(Clone)") && Find("LoaderView") == null);
         Assert.False(File.Exists(Path.Combine(Data, "config.json")));
+    }
+
+    [Fact]
+    public void AnEmptyCatalogueShowsAnEmptyList()
+    {
+        string serverData = Path.Combine(Data, "server");
+        Directory.CreateDirectory(Path.Combine(serverData, "applications", "5"));
+        File.WriteAllText(Path.Combine(serverData, "applications", "5.json"), "{\"collections\": [], \"effects\": []}");
+        File.WriteAllText(Path.Combine(serverData, "applications", "5", "technical_works.json"), "{\"status\": false}");
+        Start(new HostOptions { ServerData = serverData }, list: false);
+        Until(() => Find("LoaderView") == null);
+        Do("click Settings");
+        Do("click SettingsView/Back");
+        Assert.True(Active("CollectionListView"));
     }
 
     [Fact]
@@ -75,9 +94,15 @@ public class StartupTests : AppTest
     }
 
     [Fact]
-    public void FullDiskRaisesNotEnoughDiskSpace()
+    public void FailedWriteReportsFalseAndAFullDiskRaisesNotEnoughDiskSpace()
     {
         Start();
+        bool failed = false;
+        var writer = new NetworkService();
+        // /dev/null is a file, so no folder can be made there.
+        writer.SendRequestOnDownloadData("https://content.example/applications/5.json", "/dev/null", "/x", ok => failed = !ok);
+        Until(() => failed);
+
         bool full = false, result = true;
         var service = new NetworkService { NotEnoughDiskSpace = () => full = true };
         // /dev/full answers every write with "no space left on device".

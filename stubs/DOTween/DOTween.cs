@@ -122,6 +122,13 @@ namespace DG.Tweening
             return t;
         }
 
+        // The object that DOKill on it (or a kill by target) finds this tween by.
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            t.target = target;
+            return t;
+        }
+
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;

@@ -16,7 +16,8 @@ namespace BestHTTP.Caching
 
         public int GetHashCode(Uri uri)
         {
-            return uri.ToString().GetHashCode();
+            // The same parts and format that Equals compares, so equal addresses hash alike.
+            return uri.GetComponents(UriComponents.SchemeAndServer | UriComponents.PathAndQuery, UriFormat.SafeUnescaped).GetHashCode();
         }
     }
 }
