@@ -16,8 +16,7 @@ namespace BestHTTP.Caching
 
         public int GetHashCode(Uri uri)
         {
-            // The same parts and format that Equals compares, so equal addresses hash alike.
-            return uri.GetComponents(UriComponents.SchemeAndServer | UriComponents.PathAndQuery, UriFormat.SafeUnescaped).GetHashCode();
+            return uri.ToString().GetHashCode();
         }
     }
 }
