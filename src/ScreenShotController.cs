@@ -44,8 +44,9 @@ public class ScreenShotController : MonoBehaviour
 
         //play animation
         fadeImage.color = Color.white;
-        // Kills every DOTween tween in the app, not only this flash and label fade.
-        DOTween.KillAll();
+        // Stops the flash and label fade of an earlier photo.
+        fadeImage.DOKill();
+        label.DOKill();
         label.color = Color.white;
         label.DOColor(fadeOutColor, 2f).SetDelay(1).Play(); 
         fadeImage.DOFade(0, 0.7f).Play();

@@ -206,9 +206,8 @@ public class TrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 
             Debug.Log("ON TRACKING FOUND");
     
-            // KillAll stops every DOTween tween in the app, not only this effect's. This keeps an
-            // unfinished camera move from fighting the return move.
-            DOTween.KillAll();
+            // Stops this effect's unfinished camera move, so it does not fight the return move.
+            _objectEffect.transform.DOKill();
 
             // Brings the effect back from the AR camera and eases it onto the target over one
             // second.
@@ -250,7 +249,7 @@ public class TrackableEventHandler : MonoBehaviour, ITrackableEventHandler
         if (useMagnetAndZoom)
         {
             Debug.Log("ON TRACKING LOST");
-            DOTween.KillAll();
+            _objectEffect.transform.DOKill();
             // The effect is parented to the camera and parked at local (0, -20, 2000), so it stays
             // in view after the target is lost.
             _objectEffect.transform.SetParent(ARCamera.gameObject.transform);

@@ -49,6 +49,10 @@ public class ControlsTests : AppTest
         Assert.True(Get<Capture>("VideoCapture").IsCapturing);
         Wait(1.5f);
         Assert.Matches(new Regex(@"^00:00:01:\d\d$"), TextOf("RecordingTime"));
+        Do("click Photo");
+        float blink = Get<Image>("RecordingIndicator").color.a;
+        Wait(0.5f);
+        Assert.NotEqual(blink, Get<Image>("RecordingIndicator").color.a);
         Do("click Record");
         Assert.False(Get<Capture>("VideoCapture").IsCapturing);
         Assert.False(Active("RecordingTime"));

@@ -108,6 +108,7 @@ public class PlayTests : AppTest
         Assert.True(Handler(21).ObjectEffect != null);
         Do("track target_21 TRACKED");
         Wait(1.1f);
+        Assert.False(Active("MarkerFound"));
         Assert.Same(Find("21").transform, effect.transform.parent);
         Assert.Equal(Vector3.zero, effect.transform.localPosition);
     }
