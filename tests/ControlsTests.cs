@@ -1,4 +1,4 @@
-// Job 5: the play-mode controls: flash, camera switch, photo, video recording, mirror, restart effect.
+// The play-mode controls: flash, camera switch, photo, video recording, mirror, restart effect.
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;

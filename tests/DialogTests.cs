@@ -1,4 +1,4 @@
-// Job 17: the dialogs offered to other callers.
+// The dialogs offered to other callers.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Job 16: the scripts inside the effects and the small scene components.
+// The scripts inside the effects and the small scene components.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 7, 8, 13 and 14: the support form, the gift form behind a rewarded ad, push registration and error reports.
+// The support form, the gift form behind a rewarded ad, push registration and error reports.
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;

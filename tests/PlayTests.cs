@@ -1,4 +1,4 @@
-// Jobs 3 and 4: downloading a collection's effects, and play mode driven by the AR camera's targets.
+// Downloading a collection's effects, and play mode driven by the AR camera's targets.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

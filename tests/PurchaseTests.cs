@@ -1,4 +1,4 @@
-// Job 9 and restore: buying a paid collection (the store stand-in answers unpaid) and restoring purchases.
+// Buying a paid collection (the store stand-in answers unpaid) and restoring purchases.
 using Prime31;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 6: settings: sound, music, language, clear cache; and the rules they rest on.
+// Settings: sound, music, language, clear cache; and the rules they rest on.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 1 and 2: start-up with the collection list, and the start-up failures with their dialogs.
+// Start-up with the collection list, and the start-up failures with their dialogs.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 10, 11, 12 and 15: the update button, the info pages, the back key, the present view and other apps.
+// The update button, the info pages, the back key, the present view and other apps.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
