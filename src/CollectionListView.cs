@@ -64,30 +64,29 @@ public class CollectionListView : AbstractUIView
 	private int GetVisibleIndex()
 	{
 		float anchoredPosition = this._content.GetComponent<RectTransform>().anchoredPosition.y;
-		int num = (int)(anchoredPosition / this.containerHeight);
-		return num;
+		return (int)(anchoredPosition / this.containerHeight);
 	}
 
 	public override void Hide()
 	{
 		base.CancelInvoke("OnHided");
 		this._scrollRect.enabled = false;
-		float single = 1.7f;
-		float single1 = 0.14f;
-		float single2 = 1f;
+		float moveDuration = 1.7f;
+		float delayPerView = 0.14f;
+		float bottomPanelDuration = 1f;
 		int visibleIndex = this.GetVisibleIndex();
-		int num = (visibleIndex + 4 < this._collectionsView.Count ? visibleIndex + 4 : this._collectionsView.Count - 1);
-		float anchoredPosition = (num < 0 ? 0f : this._collectionsView[num].GetComponent<RectTransform>().anchoredPosition.y) - this.containerHeight * 2f;
-		int num1 = 1;
-		for (int i = num; i >= visibleIndex; i--)
+		int lastIndex = (visibleIndex + 4 < this._collectionsView.Count ? visibleIndex + 4 : this._collectionsView.Count - 1);
+		float anchoredPosition = (lastIndex < 0 ? 0f : this._collectionsView[lastIndex].GetComponent<RectTransform>().anchoredPosition.y) - this.containerHeight * 2f;
+		int order = 1;
+		for (int i = lastIndex; i >= visibleIndex; i--)
 		{
-			this._collectionsView[i].GetComponent<RectTransform>().DOAnchorPosY(anchoredPosition - (float)num1 * this.containerHeight, single, false).SetEase<Tweener>(Ease.Linear).SetDelay<Tweener>(single1 * (float)(num1 - 1));
-			num1++;
+			this._collectionsView[i].GetComponent<RectTransform>().DOAnchorPosY(anchoredPosition - order * this.containerHeight, moveDuration, false).SetEase(Ease.Linear).SetDelay(delayPerView * (order - 1));
+			order++;
 		}
-		this.bottomPanel.DOAnchorPosY(-this.bottomPanel.rect.height, single2, false).SetDelay<Tweener>(single1 * (float)(num1 - 1));
+		this.bottomPanel.DOAnchorPosY(-this.bottomPanel.rect.height, bottomPanelDuration, false).SetDelay(delayPerView * (order - 1));
 		if (base.gameObject.activeSelf)
 		{
-			base.Invoke("OnHided", single1 * (float)(num1 - 1) + single2);
+			base.Invoke("OnHided", delayPerView * (order - 1) + bottomPanelDuration);
 		}
 	}
 
@@ -95,60 +94,60 @@ public class CollectionListView : AbstractUIView
 	{
 		foreach (CollectionData collection in collections)
 		{
-			string str = string.Concat(new string[] { Application.persistentDataPath, "/collections/", collection.id.ToString(), "/", "large_icon.jpg" });
-			if (!File.Exists(str))
+			string iconPath = string.Concat(new string[] { Application.persistentDataPath, "/collections/", collection.id.ToString(), "/", "large_icon.jpg" });
+			if (!File.Exists(iconPath))
 			{
 				continue;
 			}
-			string str1 = string.Concat("file:", str);
-			CollectionView component = UnityEngine.Object.Instantiate<CollectionView>(this._prefab);
-			this.GetSpriteByUrl(str1, (Sprite sprite) => {
-				component.SetImagePicture(sprite);
+			string iconUrl = string.Concat("file:", iconPath);
+			CollectionView view = UnityEngine.Object.Instantiate(this._prefab);
+			this.GetSpriteByUrl(iconUrl, (Sprite sprite) => {
+				view.SetImagePicture(sprite);
 				if (this._amountDownloadingPictures == this._collectionsView.Count && this._onCompleted != null)
 				{
 					this._onCompleted();
 				}
 			});
-			component.SetNameText();
-			component.Setup(collection);
-			this._collectionsView.Add(component);
-			Transform transforms = component.transform;
-			transforms.SetParent(this._content.transform);
-			transforms.localScale = Vector3.one;
-			transforms.localPosition = Vector3.zero;
-			RectTransform rectTransform = component.GetComponent<RectTransform>();
+			view.SetNameText();
+			view.Setup(collection);
+			this._collectionsView.Add(view);
+			Transform viewTransform = view.transform;
+			viewTransform.SetParent(this._content.transform);
+			viewTransform.localScale = Vector3.one;
+			viewTransform.localPosition = Vector3.zero;
+			RectTransform rectTransform = view.GetComponent<RectTransform>();
 			rectTransform.offsetMin = new Vector2(0f, rectTransform.offsetMin.y);
 			rectTransform.offsetMax = new Vector2(0f, rectTransform.offsetMax.y);
-			transforms.localPosition = component.transform.localPosition + Vector3.down * this.containerOffset * (float)this._amountIteration + Vector3.down * this.topOffset;
+			viewTransform.localPosition = view.transform.localPosition + Vector3.down * this.containerOffset * this._amountIteration + Vector3.down * this.topOffset;
 			this._amountIteration++;
 		}
 	}
 
 	public override void Init(object[] p)
 	{
-		RectTransform component = base.GetComponent<RectTransform>();
-		component.offsetMax = Vector2.zero;
-		component.offsetMin = Vector2.zero;
+		RectTransform rectTransform = base.GetComponent<RectTransform>();
+		rectTransform.offsetMax = Vector2.zero;
+		rectTransform.offsetMin = Vector2.zero;
 		UnityEngine.Object.Destroy(this._statusBarBG);
 		this._appModel = AppController.Instance.AppModel;
-		List<CollectionData> list = (
+		List<CollectionData> notDownloaded = (
 			from x in this._appModel.Collections.Values
 			where x.GetDownloadedIndex() < 0
-			select x).ToList<CollectionData>();
-		List<CollectionData> collectionDatas = (
+			select x).ToList();
+		List<CollectionData> downloaded = (
 			from x in this._appModel.Collections.Values
 			where x.GetDownloadedIndex() > 0
-			select x).ToList<CollectionData>();
-		collectionDatas = (
-			from x in collectionDatas
+			select x).ToList();
+		downloaded = (
+			from x in downloaded
 			orderby x.GetDownloadedIndex() descending
-			select x).ToList<CollectionData>();
+			select x).ToList();
 		this._collectionsView = new List<CollectionView>();
 		this._onCompleted = (Action)p[0];
-		this._content.GetComponent<RectTransform>().sizeDelta = new Vector2(this._content.GetComponent<RectTransform>().sizeDelta.x, (this.containerHeight * (float)(collectionDatas.Count + list.Count)) + 130f);
+		this._content.GetComponent<RectTransform>().sizeDelta = new Vector2(this._content.GetComponent<RectTransform>().sizeDelta.x, (this.containerHeight * (downloaded.Count + notDownloaded.Count)) + 130f);
 		this._amountIteration = 0;
-		this.InitializeCointainers(collectionDatas);
-		this.InitializeCointainers(list);
+		this.InitializeCointainers(downloaded);
+		this.InitializeCointainers(notDownloaded);
 		// With no icon on disk no picture loads, so nothing else would complete the list.
 		if (this._collectionsView.Count == 0 && this._onCompleted != null)
 		{
@@ -167,10 +166,9 @@ public class CollectionListView : AbstractUIView
 		{
 			return;
 		}
-		List<CollectionData> list = this._appModel.Collections.Values.ToList<CollectionData>();
-		foreach (CollectionView collectionsView in this._collectionsView)
+		foreach (CollectionView collectionView in this._collectionsView)
 		{
-			collectionsView.RefreshCollection();
+			collectionView.RefreshCollection();
 		}
 	}
 
@@ -178,47 +176,46 @@ public class CollectionListView : AbstractUIView
 	{
 		base.CancelInvoke("OnHided");
 		this._scrollRect.enabled = true;
-		float single = 1f;
-		foreach (CollectionView collectionsView in this._collectionsView)
+		float moveDuration = 1f;
+		foreach (CollectionView collectionView in this._collectionsView)
 		{
-			collectionsView.DOKill(false);
-			collectionsView.GetComponent<RectTransform>().DOKill(false);
-			if (collectionsView.FinalPosition == CollectionView.DefaultPosition)
+			collectionView.DOKill(false);
+			collectionView.GetComponent<RectTransform>().DOKill(false);
+			if (collectionView.FinalPosition == CollectionView.DefaultPosition)
 			{
-				collectionsView.FinalPosition = collectionsView.transform.localPosition;
+				collectionView.FinalPosition = collectionView.transform.localPosition;
 			}
-			collectionsView.transform.localPosition = collectionsView.FinalPosition;
+			collectionView.transform.localPosition = collectionView.FinalPosition;
 		}
 		int visibleIndex = this.GetVisibleIndex();
-		int num = (visibleIndex + 4 < this._collectionsView.Count ? visibleIndex + 4 : this._collectionsView.Count - 1);
-		float single1 = (num < 0 ? 0f : this._collectionsView[num].GetComponent<RectTransform>().anchoredPosition.y) - this.containerHeight;
-		int num1 = 1;
-		for (int i = visibleIndex; i <= num; i++)
+		int lastIndex = (visibleIndex + 4 < this._collectionsView.Count ? visibleIndex + 4 : this._collectionsView.Count - 1);
+		float startY = (lastIndex < 0 ? 0f : this._collectionsView[lastIndex].GetComponent<RectTransform>().anchoredPosition.y) - this.containerHeight;
+		int order = 1;
+		for (int i = visibleIndex; i <= lastIndex; i++)
 		{
 			CollectionView item = this._collectionsView[i];
-			Vector3 vector3 = new Vector3(0f, single1 - (float)num1 * this.containerHeight, 0f);
-			item.GetComponent<RectTransform>().anchoredPosition = vector3;
-			item.transform.DOLocalMoveY(item.FinalPosition.y, single, false).SetDelay<Tweener>(0.1f * (float)num1);
-			num1++;
+			item.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, startY - order * this.containerHeight, 0f);
+			item.transform.DOLocalMoveY(item.FinalPosition.y, moveDuration, false).SetDelay(0.1f * order);
+			order++;
 		}
 		this.bottomPanel.DOKill(false);
-		this.bottomPanel.DOAnchorPos(Vector2.zero, single, false);
+		this.bottomPanel.DOAnchorPos(Vector2.zero, moveDuration, false);
 		base.gameObject.SetActive(true);
 	}
 
 	private IEnumerator CreatSprite(string url, Action<Sprite> onCompleted)
 	{
-		WWW wWW = new WWW(url);
-		yield return wWW;
+		WWW www = new WWW(url);
+		yield return www;
 		this._amountDownloadingPictures++;
-		Rect rect = new Rect(0f, 0f, (float)wWW.texture.width, (float)wWW.texture.height);
-		Sprite sprite = Sprite.Create(wWW.texture, rect, Vector2.one * 0.5f);
+		Rect rect = new Rect(0f, 0f, www.texture.width, www.texture.height);
+		Sprite sprite = Sprite.Create(www.texture, rect, Vector2.one * 0.5f);
 		if (onCompleted != null)
 		{
 			onCompleted(sprite);
 		}
-		wWW.Dispose();
-		wWW = null;
+		www.Dispose();
+		www = null;
 		Resources.UnloadUnusedAssets();
 		yield return null;
 	}
