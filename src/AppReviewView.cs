@@ -25,7 +25,7 @@ public class AppReviewView : AbstractUIView
 			this.OnHided();
 			return;
 		}
-		faderRootController.Hide(new System.Action(this.OnHided));
+		faderRootController.Hide(this.OnHided);
 	}
 
 	public override void Init(object[] p)

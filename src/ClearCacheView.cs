@@ -21,7 +21,7 @@ public class ClearCacheView : AbstractUIView
 			this.OnHided();
 			return;
 		}
-		faderRootController.Hide(new Action(this.OnHided));
+		faderRootController.Hide(this.OnHided);
 	}
 
 	public override void Init(object[] p)

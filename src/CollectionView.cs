@@ -136,7 +136,7 @@ public class CollectionView : AbstractUIView
 			this.OnHided();
 			return;
 		}
-		faderRootController.Hide(new Action(this.OnHided));
+		faderRootController.Hide(this.OnHided);
 	}
 
 	public override void Init(object[] p)
@@ -208,9 +208,9 @@ public class CollectionView : AbstractUIView
 		this._isBought = (this._collectionData.product == string.Empty ? true : PlayerPrefs.GetString(this._collectionData.product) == "true");
 		this.SetButton();
 		this.SetNameText();
-		RectTransform component = base.GetComponent<RectTransform>();
-		component.offsetMin = new Vector2(0f, component.offsetMin.y);
-		component.offsetMax = new Vector2(0f, component.offsetMax.y);
+		RectTransform rectTransform = base.GetComponent<RectTransform>();
+		rectTransform.offsetMin = new Vector2(0f, rectTransform.offsetMin.y);
+		rectTransform.offsetMax = new Vector2(0f, rectTransform.offsetMax.y);
 	}
 
 	public void SetImagePicture(Sprite sprite)

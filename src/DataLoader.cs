@@ -384,7 +384,7 @@ public class DataLoader
                     currentValue++;
                 }
 
-                if (DataDownloading != null) DataDownloading(((float)currentAmountUpdated) / ((float)amountDataToUpdate));
+                if (DataDownloading != null) DataDownloading((float)currentAmountUpdated / amountDataToUpdate);
 
                 if (currentValue == maxValue)
                 {

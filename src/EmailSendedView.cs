@@ -23,7 +23,7 @@ public class EmailSendedView : AbstractUIView
 			this.OnHided();
 			return;
 		}
-		faderRootController.Hide(new Action(this.OnHided));
+		faderRootController.Hide(this.OnHided);
 	}
 
 	public override void Init(object[] p)

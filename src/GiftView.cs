@@ -39,7 +39,7 @@ public class GiftView : AbstractUIView
 			this.OnHided();
 			return;
 		}
-		faderRootController.Hide(new Action(this.OnHided));
+		faderRootController.Hide(this.OnHided);
 	}
 
 	public override void Init(object[] p = null)
@@ -69,7 +69,7 @@ public class GiftView : AbstractUIView
 	private void SendEmail()
 	{
 		this._blockEmailSander = true;
-		HTTPRequest hTTPRequest = new HTTPRequest(new Uri("https://admin.example/api/v1/send_email/create"), HTTPMethods.Post, (HTTPRequest request, HTTPResponse response) => {
+		HTTPRequest emailRequest = new HTTPRequest(new Uri("https://admin.example/api/v1/send_email/create"), HTTPMethods.Post, (HTTPRequest request, HTTPResponse response) => {
 			if (request.State != HTTPRequestStates.Finished || !response.IsSuccess)
 			{
 				// The factory returns null while the dialog already exists.
@@ -83,12 +83,12 @@ public class GiftView : AbstractUIView
 			}
 			this._blockEmailSander = false;
 		});
-		hTTPRequest.AddField("email", this.emailField.text);
-		hTTPRequest.AddField("application_id", Config.APP_ID.ToString());
-		hTTPRequest.AddField("lang", Language.CurrentLanguage().ToString().ToUpper());
-		hTTPRequest.AddField("api_token", "YOUR_API_TOKEN");
-		hTTPRequest.ConnectTimeout = TimeSpan.FromSeconds(1);
-		hTTPRequest.Send();
+		emailRequest.AddField("email", this.emailField.text);
+		emailRequest.AddField("application_id", Config.APP_ID.ToString());
+		emailRequest.AddField("lang", Language.CurrentLanguage().ToString().ToUpper());
+		emailRequest.AddField("api_token", "YOUR_API_TOKEN");
+		emailRequest.ConnectTimeout = TimeSpan.FromSeconds(1);
+		emailRequest.Send();
 	}
 
 	private void ShowHintOnText()
@@ -98,9 +98,9 @@ public class GiftView : AbstractUIView
 		this.errorHintText.transform.DOKill(false);
 		this.errorHintText.transform.position = this.emailField.gameObject.transform.position;
 		this.errorHintText.color = this.alphaWhite;
-		DOTween.Sequence().SetTarget<Sequence>(this).Append(this.errorHintText.DOColor(Color.white, 0.5f)).Append(this.errorHintText.DOColor(this.alphaWhite, 0.5f)).Play<Sequence>();
-		float single = 0.5f;
-		DOTween.Sequence().SetTarget<Sequence>(this).Append(this.errorHintText.transform.DOBlendableMoveBy(new Vector2(single, single), 0.5f, false)).Append(this.errorHintText.transform.DOBlendableMoveBy(new Vector2(-single, single), 0.5f, false)).Play<Sequence>();
+		DOTween.Sequence().SetTarget(this).Append(this.errorHintText.DOColor(Color.white, 0.5f)).Append(this.errorHintText.DOColor(this.alphaWhite, 0.5f)).Play();
+		float moveOffset = 0.5f;
+		DOTween.Sequence().SetTarget(this).Append(this.errorHintText.transform.DOBlendableMoveBy(new Vector2(moveOffset, moveOffset), 0.5f, false)).Append(this.errorHintText.transform.DOBlendableMoveBy(new Vector2(-moveOffset, moveOffset), 0.5f, false)).Play();
 	}
 
 	public override void Show()

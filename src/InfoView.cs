@@ -49,7 +49,7 @@ public class InfoView : AbstractUIView
 			this.OnHided();
 			return;
 		}
-		faderRootController.Hide(new Action(this.OnHided));
+		faderRootController.Hide(this.OnHided);
 	}
 
 	public override void Init(object[] p)
@@ -58,15 +58,15 @@ public class InfoView : AbstractUIView
 
 	private void OnDisable()
 	{
-		this.swipeDetector.OnHirizontalSwipeLeft -= new Action(this.OnHirizontalSwipeLeft);
-		this.swipeDetector.OnHirizontalSwipeRight -= new Action(this.OnHirizontalSwipeRight);
+		this.swipeDetector.OnHirizontalSwipeLeft -= this.OnHirizontalSwipeLeft;
+		this.swipeDetector.OnHirizontalSwipeRight -= this.OnHirizontalSwipeRight;
 	}
 
 	private void OnEnable()
 	{
 		this.SetToggleIndex(0);
-		this.swipeDetector.OnHirizontalSwipeLeft += new Action(this.OnHirizontalSwipeLeft);
-		this.swipeDetector.OnHirizontalSwipeRight += new Action(this.OnHirizontalSwipeRight);
+		this.swipeDetector.OnHirizontalSwipeLeft += this.OnHirizontalSwipeLeft;
+		this.swipeDetector.OnHirizontalSwipeRight += this.OnHirizontalSwipeRight;
 		this._index = 0;
 		this.container.transform.localPosition = Vector3.zero;
 		this.toggleBtnGroup.SetActive(true);
@@ -116,7 +116,7 @@ public class InfoView : AbstractUIView
 		for (int i = 0; i < this.containers.Count; i++)
 		{
 			this.containers[i].sizeDelta = this.container.GetComponent<RectTransform>().sizeDelta;
-			this.containers[i].localPosition = new Vector3(this._swipeDistance * (float)i, this.containers[i].localPosition.y, this.containers[i].localPosition.z);
+			this.containers[i].localPosition = new Vector3(this._swipeDistance * i, this.containers[i].localPosition.y, this.containers[i].localPosition.z);
 		}
 	}
 
@@ -131,6 +131,6 @@ public class InfoView : AbstractUIView
 
 	private void Update()
 	{
-		this.container.transform.localPosition = Vector3.Lerp(this.container.transform.localPosition, new Vector3(-(this._swipeDistance * (float)this._index), 0f, 0f), Time.deltaTime * 10f);
+		this.container.transform.localPosition = Vector3.Lerp(this.container.transform.localPosition, new Vector3(-(this._swipeDistance * this._index), 0f, 0f), Time.deltaTime * 10f);
 	}
 }

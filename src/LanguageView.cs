@@ -113,7 +113,7 @@ public class LanguageView : AbstractUIView
 			this.OnHided();
 			return;
 		}
-		faderRootController.Hide(new Action(this.OnHided));
+		faderRootController.Hide(this.OnHided);
 	}
 
 	public override void Init(object[] p = null)
@@ -149,16 +149,16 @@ public class LanguageView : AbstractUIView
 	private void UpdateLanguage()
 	{
 		int indexByLangCode = this.GetIndexByLangCode(Language.CurrentLanguage());
-		ToggleButtonView[] componentsInChildren = this._group.GetComponentsInChildren<ToggleButtonView>();
-		for (int i = 0; i < (int)componentsInChildren.Length; i++)
+		ToggleButtonView[] toggles = this._group.GetComponentsInChildren<ToggleButtonView>();
+		for (int i = 0; i < toggles.Length; i++)
 		{
-			if (componentsInChildren[i].name == indexByLangCode.ToString())
+			if (toggles[i].name == indexByLangCode.ToString())
 			{
-				componentsInChildren[i].Value = true;
+				toggles[i].Value = true;
 			}
 			else
 			{
-				componentsInChildren[i].Value = false;
+				toggles[i].Value = false;
 			}
 		}
 	}
